@@ -11,7 +11,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// <summary>
         /// Denotes Hardware Type label but with all free characters allowed
         /// </summary>
-        HWT = 0,
+        Hwt = 0,
 
         /// <summary>
         /// Denotes channel or system name.

@@ -18,7 +18,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     /// </summary>
     /// <typeparam name="UserType">Type of the user interpretation of the memory content</typeparam>
     /// <typeparam name="HardwareType">Type of the memory content</typeparam>
-    public class ConsistentCoreValue<UserType, HardwareType> : ConsistentValue, IConsistentCoreValue<UserType, HardwareType>
+    public class ConsistentCoreValue<UserType, HardwareType> : ConsistentValue, IConsistentCoreValue<UserType, HardwareType>, ICoreValue
     {
         #region Attributes
 
