@@ -40,10 +40,14 @@ namespace torneTec.HostCoreServer.Example
             foreach (IModulePort port in module.AllModulePorts)
             {
                 IConsistentValue inverted;
-                port.Properties.TryGetValue("Configuration\\GlobalConfiguration\\Inverted", out inverted);
-                Console.WriteLine("  signal slot {0} pin {1} {2}: '{3}', '{4}', '{5}', Inverted {6}", port.SignalPosition.Slot, port.SignalPosition.SlotPinNumber,
+                string inversion = string.Empty;
+                if (port.SignalPosition.PortType == PortType.BoardIo)
+                {
+                    inversion = port.Properties.TryGetValue("Configuration\\GlobalConfiguration\\Inverted", out inverted) ? ", Inverted " + inverted.Value : ", no Inverted setting";
+                }
+                Console.WriteLine("  signal slot {0} pin {1} {2}: '{3}', '{4}', '{5}'{6}", port.SignalPosition.Slot, port.SignalPosition.SlotPinNumber,
                     port.SignalPosition.PortType, Program.Text(port.Properties, "Name"), Program.Text(port.Properties, "Description"),
-                    Program.Text(port.Properties, "HwtType"), inverted == null ? "not allowed" : inverted.Value);
+                    Program.Text(port.Properties, "HwtType"), inversion);
             }
             foreach (IConnectorPort port in module.ConnectorPorts)
             {
