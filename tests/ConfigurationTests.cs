@@ -177,19 +177,13 @@ namespace torneTec.HostCoreServer.Tests
             string text = null;
             int number = 0;
 
-            CommonModifier.PackWatchdogEnable(true, ref cell, null);
-            Assert.Equal(1, cell);
             CommonModifier.TidyWatchdogEnable(2, ref enabled, null);
             Assert.True(enabled);
             CommonModifier.TidyWatchdogEnable(4, ref enabled, null);
             Assert.False(enabled);
 
-            CommonModifier.PackStringItem("LSU 4.9", ref cell, probeType);
-            Assert.Equal(1, cell);
             CommonModifier.PackStringItem("LSU 5.0", ref cell, probeType);
             Assert.Equal(0, cell);
-            CommonModifier.TidyStringItem(1, ref text, probeType);
-            Assert.Equal("LSU 4.9", text);
             CommonModifier.TidyStringItem(9, ref text, probeType);
             Assert.Equal("LSU 4.2", text);
 

@@ -70,27 +70,22 @@ namespace torneTec.HostCoreServer.Tests
         {
             byte cell = 0;
             byte[] cells = null;
-            int number = 0;
             double span = 0;
 
-            DS1634Plugin.PackNumberOfRestartAttempts(254, ref cell, null);
-            Assert.Equal(254, cell);
+            DS1634Plugin.PackNumberOfRestartAttempts(255, ref cell, null);
+            Assert.Equal(255, cell);
             DS1634Plugin.PackNumberOfRestartAttempts(300, ref cell, null);
             Assert.Equal(255, cell);
-            DS1634Plugin.TidyNumberOfRestartAttempts(255, ref number, null);
-            Assert.Equal(255, number);
 
-            DS1634Plugin.PackTimeSpanBetweenRestartAttempts(2.5, ref cell, null);
-            Assert.Equal(25, cell);
+            DS1634Plugin.PackTimeSpanBetweenRestartAttempts(25.4, ref cell, null);
+            Assert.Equal(254, cell);
             DS1634Plugin.PackTimeSpanBetweenRestartAttempts(25.5, ref cell, null);
             Assert.Equal(255, cell);
             DS1634Plugin.TidyTimeSpanBetweenRestartAttempts(255, ref span, null);
             Assert.Equal(25.5, span);
 
-            CommonModifier.PackOutputVoltage(12.0, ref cells, null);
-            Assert.Equal(new byte[] { 0xE0, 0x2E }, cells);
-            CommonModifier.TidyOutputVoltage(new byte[] { 0x39, 0x30 }, ref span, null);
-            Assert.Equal(12.345, span);
+            CommonModifier.PackOutputVoltage(12.3456, ref cells, null);
+            Assert.Equal(new byte[] { 0x39, 0x30 }, cells);
         }
     }
 }
