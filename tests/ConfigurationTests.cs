@@ -196,6 +196,9 @@ namespace torneTec.HostCoreServer.Tests
 
             DS1634Plugin.TidyCJ125Version(0xFA, ref number, null);
             Assert.Equal(2, number);
+            cell = 0xF0;
+            DS1634Plugin.PackCJ125Version(3, ref cell, null);
+            Assert.Equal(0xF3, cell);
         }
     }
 }

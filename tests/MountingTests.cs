@@ -85,7 +85,7 @@ namespace torneTec.HostCoreServer.Tests
             Assert.Equal(25.5, span);
 
             CommonModifier.PackOutputVoltage(12.3456, ref cells, null);
-            Assert.Equal(new byte[] { 0x39, 0x30 }, cells);
+            Assert.Equal(new byte[] { 0x3A, 0x30 }, cells);
         }
     }
 }

@@ -2,6 +2,7 @@
 
 #region Using Directives Spezification
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using torneTec.HostCoreServer;
@@ -145,7 +146,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                     IWorkingValue workval = subNode.GetValue(coreParameter.Name);
                     ICoreMemoryAllocation copy = coreParameter.ShallowCopy();
 
-                    if (PluginAssistance.UpdateSetupParameter(rapidProMem, copy) && copy.Value != workval.Value)
+                    if (PluginAssistance.UpdateSetupParameter(rapidProMem, copy) && !StructuralComparisons.StructuralEqualityComparer.Equals(copy.Value, workval.Value))
                     {
                         ((IConsistentValueInternal)coreParameter).SetValue(copy.Value);
                     }                    

@@ -282,7 +282,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", Justification = " The OutputType is not defined yet. I.e. it can be a simple value type or a reference type which has to be manipulated internal.")]
         public static void PackCJ125Version(int input, ref byte output, IConsistentValue actualValue)
         {
-            output = (byte)(output & (byte)(input & 7));
+            output = (byte)((output & ~7) | (input & 7));
         }
 
         /// <summary>

@@ -56,7 +56,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "This code fragment belongs to a collection of patterns which help to create various modul plugins. It is not used in every single plugin.")]
     public static void PackOutputVoltage(double input, ref byte[] output, IConsistentValue actualValue)
     {
-      ushort inputConverted = (ushort)(input * 1000);
+      ushort inputConverted = (ushort)Math.Round(input * 1000);
       output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
@@ -248,7 +248,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         return;
       }
 
-      ushort inputConverted = (ushort)(input * 1000);
+      ushort inputConverted = (ushort)Math.Round(input * 1000);
       output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
@@ -292,7 +292,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     public static void PackDacValue20630mV(double input, ref byte[] output, IConsistentValue actualValue)
     {
       const double Divider = 0.02063;
-      ushort inputConverted = (ushort)(input * (16.0 / Divider) + 32767.0);
+      ushort inputConverted = (ushort)Math.Round(input * (16.0 / Divider) + 32767.0);
       output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
@@ -602,7 +602,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "This code fragment belongs to a collection of patterns which help to create various modul plugins. It is not used in every single plugin.")]
     public static void PackBoardVoltage(double input, ref byte[] output, IConsistentValue actualValue)
     {
-      output = BitConverter.GetBytes((short)(input * 100));
+      output = BitConverter.GetBytes((short)Math.Round(input * 100));
     }
 
     /// <summary>
@@ -631,7 +631,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "This code fragment belongs to a collection of patterns which help to create various modul plugins. It is not used in every single plugin.")]
     public static void PackBoardTemperature(double input, ref byte[] output, IConsistentValue actualValue)
     {
-      output = BitConverter.GetBytes((short)(input * 100));
+      output = BitConverter.GetBytes((short)Math.Round(input * 100));
     }
 
     /// <summary>

@@ -9,6 +9,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
         private bool complete = false;
         private RapidProMemoryBlock[] originalMemory = null;
         private RapidProMemoryBlock[] optimizedMemory = null;
+        private readonly object syncRoot = new object();
 
         /// <summary>
         /// Creates a memory optimizer.
@@ -21,10 +22,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
         /// Sets a memory block array. Use this procedure to optimize a new array.
         /// </summary>
         public void SetOriginalMemory(RapidProMemoryBlock[] memory) {
-            if (this.originalMemory == null) {
-                return;
-            }
-            lock (this.originalMemory) {
+            lock (this.syncRoot) {
                 this.originalMemory = memory;
                 this.complete = false;
             }
@@ -41,7 +39,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
         /// </summary>
         public RapidProMemoryBlock[] GetOptimizedMemory() {
             if (this.complete == false && this.originalMemory != null) {
-                lock (this.originalMemory) {
+                lock (this.syncRoot) {
                     if (this.complete == false) {
                         this.optimizedMemory = OptimizeMemory(this.originalMemory);
                         this.complete = true;

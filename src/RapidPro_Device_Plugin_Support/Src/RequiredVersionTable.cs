@@ -14,7 +14,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
                     return result;
                 }
             }
-            return result;
+            return "";
         }
 
         static void InitializeVersionInfo() {

@@ -119,7 +119,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", Justification = "This is a defined and mandatory signature for all tidy/pack methods. See: delegate ModifyMethod")]
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "This code fragment belongs to a collection of patterns which help to create various modul plugins. It is not used in every single plugin.")]
         public static void PackAndScale16Bit(double input, ref byte[] output, double scalingFactor, IConsistentValue actualValue) {
-            UInt16 ui16Value = (UInt16)(input * scalingFactor);
+            UInt16 ui16Value = (UInt16)Math.Round(input * scalingFactor);
             output = new byte[2];
             output = BitConverter.GetBytes(ui16Value);
         }

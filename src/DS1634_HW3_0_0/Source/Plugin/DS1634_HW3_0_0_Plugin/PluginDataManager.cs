@@ -616,7 +616,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 }
                 if (pathLevel > 1)
                 {
-                    EnsureSubNode(subNode, string.Join("\\", subPaths, 1, pathLevel - 1));
+                    subNode = EnsureSubNode(subNode, string.Join("\\", subPaths, 1, pathLevel - 1));
                 }
             }
 
@@ -642,7 +642,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 }
                 if (pathLevel > 1)
                 {
-                    EnsureSubNode(subNode, string.Join("\\", subPaths, 1, pathLevel - 1));
+                    subNode = EnsureVersionSubNode(subNode, string.Join("\\", subPaths, 1, pathLevel - 1), migrateId, version);
                 }
             }
 
