@@ -249,13 +249,13 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
             }
 
             IConsistentNode scopeNode = new ConsistentNode(name);
-            IConsistentNode channelNode;
-            if (rootNode.TryGetNode("Channels\\Map", out channelNode))
+            IConsistentNode mapNode;
+            if (rootNode.TryGetNode("Channels\\Map", out mapNode))
             {
-                foreach (IConsistentElement element in channelNode)
+                foreach (IConsistentElement element in mapNode)
                 {
-                    IConsistentNode productNode = new ConsistentNode(element.Name);
-                    scopeNode.Add(productNode);
+                    IConsistentNode channelNode = new ConsistentNode(element.Name);
+                    scopeNode.Add(channelNode);
                 }
             }
             return scopeNode;
@@ -531,13 +531,13 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 else
                 {
                     IConsistentNode consistentRootNode = element as IConsistentNode;
-                    IConsistentElement consitsentElement;
+                    IConsistentElement consistentElement;
                     if (element.Name == scope.Root
                         && consistentRootNode != null
-                        && consistentRootNode.TryGetElement(scope.RelativePath, out consitsentElement)
-                        && consitsentElement is InterfaceType)
+                        && consistentRootNode.TryGetElement(scope.RelativePath, out consistentElement)
+                        && consistentElement is InterfaceType)
                     {
-                        return (InterfaceType)consitsentElement;
+                        return (InterfaceType)consistentElement;
                     }
                 }
             }

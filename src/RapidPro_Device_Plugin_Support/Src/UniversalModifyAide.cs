@@ -27,15 +27,15 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
                 double value = Math.Round(input > 0 ? input / Math.Pow(10, scale) : 0, 4);
 
                 // shift the scale by 5 -> min = 0 max = 15
-                byte pakedScale = (byte)(scale + 5);
+                byte packedScale = (byte)(scale + 5);
                 // split the value into three decimal digits
                 byte value0 = (byte)(value % 10);
                 byte value1 = (byte)((value / 10) % 10);
                 byte value2 = (byte)((value / 100) % 10);
                 // limit the scale to the 4 available bits
-                pakedScale &= 0xF;
+                packedScale &= 0xF;
                 // pack the scale and the first value into the first byte of the output
-                output[0] = (byte)(pakedScale | (value0 << 4));
+                output[0] = (byte)(packedScale | (value0 << 4));
                 // pack the second and third value into the second byte of the output
                 output[1] = (byte)(value1 | (value2 << 4));
             }
@@ -52,11 +52,11 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
                 output = double.NaN;
                 return;
             } else {
-                int paybackScale = input[0] & 0xF;
+                int packedScale = input[0] & 0xF;
                 int value0 = (input[0] >> 4) & 0x0F;
                 int value1 = (input[1]) & 0x0F;
                 int value2 = (input[1] >> 4) & 0x0F;
-                output = (((value2 * 100) + (value1 * 10) + value0) * Math.Pow(10, paybackScale - 5));
+                output = (((value2 * 100) + (value1 * 10) + value0) * Math.Pow(10, packedScale - 5));
             }
         }
 
@@ -79,15 +79,15 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
                 double value = Math.Round(input > 0 ? input / Math.Pow(10, scale) : 0, 4);
 
                 // shift the scale by 17 -> min = 0 max = 15
-                byte pakedScale = (byte)(scale + 17);
+                byte packedScale = (byte)(scale + 17);
                 // split the value into three decimal digits
                 byte value0 = (byte)(value % 10);
                 byte value1 = (byte)((value / 10) % 10);
                 byte value2 = (byte)((value / 100) % 10);
                 // limit the scale to the 4 available bits
-                pakedScale &= 0xF;
+                packedScale &= 0xF;
                 // pack the scale and the first value into the first byte of the output
-                output[0] = (byte)(pakedScale | (value0 << 4));
+                output[0] = (byte)(packedScale | (value0 << 4));
                 // pack the second and third value into the second byte of the output
                 output[1] = (byte)(value1 | (value2 << 4));
             }
@@ -104,11 +104,11 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
                 output = double.NaN;
                 return;
             } else {
-                int paybackScale = input[0] & 0xF;
+                int packedScale = input[0] & 0xF;
                 int value0 = (input[0] >> 4) & 0x0F;
                 int value1 = (input[1]) & 0x0F;
                 int value2 = (input[1] >> 4) & 0x0F;
-                output = (((value2 * 100) + (value1 * 10) + value0) * Math.Pow(10, paybackScale - 17));
+                output = (((value2 * 100) + (value1 * 10) + value0) * Math.Pow(10, packedScale - 17));
             }
         }
 
