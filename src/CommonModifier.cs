@@ -57,7 +57,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     public static void PackOutputVoltage(double input, ref byte[] output, IConsistentValue actualValue)
     {
       ushort inputConverted = (ushort)Math.Round(input * 1000);
-      output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
 
@@ -127,7 +126,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     public static void PackFrequencyHz(int input, ref byte[] output, IConsistentValue actualValue)
     {
       ushort inputConverted = (ushort)input;
-      output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
 
@@ -166,7 +164,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
       }
 
       ushort inputConverted = (ushort)input;
-      output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
 
@@ -189,7 +186,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         return;
       }
 
-      output = inputConverted;
       output = Math.Round((double)inputConverted, 0);
     }
 
@@ -249,7 +245,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
       }
 
       ushort inputConverted = (ushort)Math.Round(input * 1000);
-      output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
 
@@ -293,7 +288,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     {
       const double Divider = 0.02063;
       ushort inputConverted = (ushort)Math.Round(input * (16.0 / Divider) + 32767.0);
-      output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
 
@@ -327,7 +321,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     public static void PackMaximumOutputCurrent(double input, ref byte[] output, IConsistentValue actualValue)
     {
       ushort inputConverted = (ushort)(input * 10);
-      output = new byte[2];
       output = BitConverter.GetBytes(inputConverted);
     }
 
@@ -373,7 +366,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
     [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "This code fragment belongs to a collection of patterns which help to create various modul plugins. It is not used in every single plugin.")]
     public static void TidyCheckmark(byte input, ref bool output, IConsistentValue actualValue)
     {
-      output = input == 1 ? true : false;
+      output = input == 1;
     }
 
     #endregion Checkbox

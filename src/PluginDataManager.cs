@@ -506,12 +506,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 return null;
             }
 
-            IConsistentNode parameterNode = FindConsistentElement<IConsistentNode>(elements, parameterScope);
-            if (parameterNode == null)
-            {
-                return null;
-            }
-            return parameterNode;
+            return FindConsistentElement<IConsistentNode>(elements, parameterScope);
         }
 
         private static InterfaceType FindConsistentElement<InterfaceType>(ICollection<IConsistentElement> elements, string path)

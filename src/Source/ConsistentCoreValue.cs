@@ -71,8 +71,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                                     ModifyMethod<UserType, HardwareType> packModifier, ModifyMethod<HardwareType, UserType> tidyModifier)
             : base(name, unit, enabled, readOnly, value, range)
         {
-           int amount = this.Checks.Count;
-
             this.location = location;
             this.cellBatch = cellBatch;
 

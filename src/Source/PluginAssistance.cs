@@ -50,7 +50,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
 
             if (coreValue != null)
             {
-                if (!((IConsistentValue)coreValue).CreateWorkingValue().ReadOnly || access != ParameterAccessibility.ReadWritable)
+                if (!coreValue.CreateWorkingValue().ReadOnly || access != ParameterAccessibility.ReadWritable)
                 {
                     byte[] helper = new byte[coreValue.CellBatch];
 
@@ -362,9 +362,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
 
             if (coreParameter != null)
             {
-                ConsistentCoreValueType valType = coreParameter.ValueType;
-
-                switch (valType)
+                switch (coreParameter.ValueType)
                 {
                     case ConsistentCoreValueType.CoreValueInt32ToByte:
                         {

@@ -227,7 +227,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", Justification = " The OutputType is not defined yet. I.e. it can be a simple value type or a reference type which has to be manipulated internal.")]
         public static void PackTimeSpanBetweenRestartAttempts(double input, ref byte output, IConsistentValue actualValue)
         {
-            output = input < 25.5 ? output = (byte)(input * 10) : (byte) 0xff;
+            output = input < 25.5 ? (byte)(input * 10) : (byte) 0xff;
         }
 
         /// <summary>
@@ -254,7 +254,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", Justification = " The OutputType is not defined yet. I.e. it can be a simple value type or a reference type which has to be manipulated internal.")]
         public static void TidyNumberOfRestartAttempts(byte input, ref int output, IConsistentValue actualValue)
         {
-            output = (int)input;
+            output = input;
         }
 
 #region Calibration
@@ -291,7 +291,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         [SuppressMessage("Microsoft.Design", "CA1045:DoNotPassTypesByReference", Justification = " The OutputType is not defined yet. I.e. it can be a simple value type or a reference type which has to be manipulated internal.")]
         public static void TidyCJ125Version(byte input, ref int output, IConsistentValue actualValue)
         {
-            output = (int)input & 7;
+            output = input & 7;
         }
 
 #endregion

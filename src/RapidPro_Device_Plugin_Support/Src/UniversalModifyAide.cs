@@ -120,7 +120,6 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "This code fragment belongs to a collection of patterns which help to create various modul plugins. It is not used in every single plugin.")]
         public static void PackAndScale16Bit(double input, ref byte[] output, double scalingFactor, IConsistentValue actualValue) {
             UInt16 ui16Value = (UInt16)Math.Round(input * scalingFactor);
-            output = new byte[2];
             output = BitConverter.GetBytes(ui16Value);
         }
 
@@ -132,7 +131,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin {
         [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode", Justification = "This code fragment belongs to a collection of patterns which help to create various modul plugins. It is not used in every single plugin.")]
         public static void TidyAndScale16Bit(byte[] input, ref double output, double scalingFactor, IConsistentValue actualValue) {
             UInt16 ui16Value = BitConverter.ToUInt16(input, 0);
-            output = ui16Value * ((double)1 / scalingFactor);
+            output = ui16Value * (1 / scalingFactor);
         }
     }
 }
