@@ -306,8 +306,8 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 : base(Severity.Error)
             {
                 base.ModuleName      = "Plugin";
-                base.MainModuleNumber= 213;
-                base.SubModuleNumber = 1;
+                base.MainModuleNumber= MessageHandlerConstants.mainModuleNo;
+                base.SubModuleNumber = MessageHandlerConstants.subModuleNo;
                 base.MessageCode     = 1;
                 base.DialogFormat    = DialogFormat.MessageCode | DialogFormat.ClassFullName ;
                 base.AddParameter(DSNumber);
@@ -320,8 +320,8 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 : base(Severity.Error)
             {
                 base.ModuleName = "Plugin";
-                base.MainModuleNumber = 213;
-                base.SubModuleNumber = 1;
+                base.MainModuleNumber = MessageHandlerConstants.mainModuleNo;
+                base.SubModuleNumber = MessageHandlerConstants.subModuleNo;
                 base.MessageCode = 3;
                 base.DialogFormat = DialogFormat.MessageCode | DialogFormat.ClassFullName;
                 base.AddParameter(parameter1);
@@ -337,8 +337,8 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 : base(Severity.Error)
             {
                 base.ModuleName       = "Plugin";
-                base.MainModuleNumber = 213;
-                base.SubModuleNumber  = 1;
+                base.MainModuleNumber = MessageHandlerConstants.mainModuleNo;
+                base.SubModuleNumber  = MessageHandlerConstants.subModuleNo;
                 base.MessageCode      = 4;
                 base.DialogFormat     = DialogFormat.MessageCode;
                 base.AddParameter(parameter1);
